@@ -131,17 +131,19 @@ public static class Scenes
         gc.Speedometer = Ui("Speedometer", hud);
         gc.Speed_in_Speedometer = Label("Speed", gc.Speedometer.transform).gameObject;
         gc.Speed_Kato = Ui("Needle", gc.Speedometer.transform);
-        gc.Red_Alert = Ui("Red_Alert", hud);
+        gc.Red_Alert = Ui("Red_Alert", ui);
         gc.Starting_Counter_T = Label("Counter", hud);
-        gc.Break = Ui("Break", hud, true, typeof(Image));
+        gc.Break = Ui("Brake_Bar", hud, true, typeof(Image));
         Ui("Break_Used", gc.Break.transform, true, typeof(Image));
         gc.Siren_R = Ui("Siren_Button", hud);
         gc.Siren_B = Ui("Siren_Bar", hud, true, typeof(Image));
         gc.Siren_Count = Label("Siren_Count", hud).gameObject;
-        var gauge = Ui("Gauge", hud);
-        foreach (var list in new[] { gc1.Blue, gc1.Green, gc1.Yellow, gc1.Red })
-            for (int i = 0; i < 2; i++) list.Add(Ui("Bar", gauge.transform));
+        string[] colours = { "Blue", "Green", "Yellow", "Red" };
+        var bars = new[] { gc1.Blue, gc1.Green, gc1.Yellow, gc1.Red };
+        for (int c = 0; c < 4; c++)
+            for (int i = 0; i < 2; i++) bars[c].Add(Ui(colours[c] + "_Bar", Ui("Gauge_" + (i + 1), hud).transform));
         gc1.Plus20 = Ui("Plus_50", hud, true, typeof(Animator));
+        Label("Plus_50_Sign", gc1.Plus20.transform, "+50");
         var magnetTimer = Ui("Magnet_Timer", hud, false);
         Label("Magnet_Time", magnetTimer.transform);
 

@@ -40,7 +40,7 @@ public class Back_Controller : MonoBehaviour {
 
 			Pause_Panel.SetActive (true);
 		} else if (Input.GetKeyDown (KeyCode.Escape) && Game_Controller.Instance.Start_Panel.activeSelf == true && Game_Controller_1.Instance.Country_Panel.activeSelf == false && 
-			Game_Controller.Instance.Setting_Panel.activeSelf == false && Start_CS.Instance.Achivement_Panel.activeSelf == false && GoogleMobileAdsDemoScript.Instance.Loader.activeSelf == false) {
+			Game_Controller.Instance.Setting_Panel.activeSelf == false && Start_CS.Instance.Achivement_Panel.activeSelf == false && GoogleMobileAdsDemoScript.Instance.Loader.activeSelf == false && Exit_Panel.activeSelf == false) {
 
 			Exit_Panel.SetActive (true);
 		} else if (Input.GetKeyDown (KeyCode.Escape) && Exit_Panel.activeSelf == true && GoogleMobileAdsDemoScript.Instance.Loader.activeSelf == false) {

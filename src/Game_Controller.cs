@@ -378,7 +378,7 @@ public class Game_Controller : MonoBehaviour
                     {
                         Stage_Panel.transform.GetChild(11).gameObject.SetActive(true);
                         Stage_Panel.transform.GetChild(12).gameObject.SetActive(true);
-                        Stage_Panel.transform.GetChild(11).GetComponent<Text>().text = "20000000";
+                        Stage_Panel.transform.GetChild(11).GetComponent<Text>().text = "2000000";
                     }
                     else
                     {

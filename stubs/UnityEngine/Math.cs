@@ -87,7 +87,7 @@ namespace UnityEngine
             double r = a % 360.0;
             if (r < 0) r += 360.0;
             if (r > 359.9999) r = 0;
-            return (float)r;
+            return (float)(r + 0.0);
         }
 
         public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
@@ -170,7 +170,9 @@ namespace UnityEngine
 
     public static class Random
     {
-        static System.Random rng = new System.Random();
+        // The setting RANDOM_SEED makes a run repeatable.
+        static System.Random rng = int.TryParse(System.Environment.GetEnvironmentVariable("RANDOM_SEED"), out int seed)
+            ? new System.Random(seed) : new System.Random();
         // The int form leaves out max, as the engine's does.
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
         public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
