@@ -140,8 +140,9 @@ public static class Scenes
         gc.Siren_Count = Label("Siren_Count", hud).gameObject;
         string[] colours = { "Blue", "Green", "Yellow", "Red" };
         var bars = new[] { gc1.Blue, gc1.Green, gc1.Yellow, gc1.Red };
+        var gauges = new[] { Ui("Gauge_1", hud), Ui("Gauge_2", hud) };
         for (int c = 0; c < 4; c++)
-            for (int i = 0; i < 2; i++) bars[c].Add(Ui(colours[c] + "_Bar", Ui("Gauge_" + (i + 1), hud).transform));
+            for (int i = 0; i < 2; i++) bars[c].Add(Ui(colours[c] + "_Bar", gauges[i].transform));
         gc1.Plus20 = Ui("Plus_50", hud, true, typeof(Animator));
         Label("Plus_50_Sign", gc1.Plus20.transform, "+50");
         var magnetTimer = Ui("Magnet_Timer", hud, false);

@@ -61,16 +61,18 @@ public sealed class Game : IDisposable
     }
 
     /// <summary>Types the commands, one a line, and returns what the game printed.</summary>
-    public string Do(params string[] commands)
+    public string Do(params string[] commands) => Output = Type(commands);
+
+    string Type(string[] commands)
     {
         MethodInfo run = host.GetType().GetMethod("Run");
-        return Output = Capture(() => { foreach (string c in commands) run.Invoke(host, new object[] { c }); });
+        return Capture(() => { foreach (string c in commands) run.Invoke(host, new object[] { c }); });
     }
 
     public string Show(params string[] commands) => Do(commands.Append("show").ToArray());
 
     public Dictionary<string, string> Prefs() =>
-        Do("prefs").Split('\n', StringSplitOptions.RemoveEmptyEntries).Select(l => l.Trim().Split('=', 2)).ToDictionary(p => p[0], p => p[1]);
+        Type(new[] { "prefs" }).Split('\n', StringSplitOptions.RemoveEmptyEntries).Select(l => l.Trim().Split('=', 2)).ToDictionary(p => p[0], p => p[1]);
 
     public bool Quit => (bool)host.GetType().GetProperty("Quit").GetValue(host);
 
