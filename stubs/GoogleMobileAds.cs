@@ -25,15 +25,14 @@ namespace GoogleMobileAds.Api
 
     public class NativeExpressAdView { }
 
-    public class InterstitialAd
+    /// <summary>What both kinds of ad share: loading, and the events around showing.</summary>
+    public class Ad
     {
-        bool loaded;
+        protected bool loaded;
         public event EventHandler<EventArgs> OnAdLoaded, OnAdOpening, OnAdClosed, OnAdLeavingApplication;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
 
-        public InterstitialAd(string adUnitId) { }
-
-        public void LoadAd(AdRequest request)
+        protected void Load()
         {
             loaded = true;
             OnAdLoaded?.Invoke(this, EventArgs.Empty);
@@ -41,18 +40,33 @@ namespace GoogleMobileAds.Api
 
         public bool IsLoaded() => loaded;
 
+        /// <summary>A shown ad is no longer loaded.</summary>
+        protected void Open()
+        {
+            loaded = false;
+            OnAdOpening?.Invoke(this, EventArgs.Empty);
+        }
+
+        protected void Close() => OnAdClosed?.Invoke(this, EventArgs.Empty);
+    }
+
+    public class InterstitialAd : Ad
+    {
+        public InterstitialAd(string adUnitId) { }
+
+        public void LoadAd(AdRequest request) => Load();
+
         public void Show()
         {
             if (!loaded) return;
-            loaded = false;
-            OnAdOpening?.Invoke(this, EventArgs.Empty);
-            OnAdClosed?.Invoke(this, EventArgs.Empty);
+            Open();
+            Close();
         }
 
         public void Destroy() => loaded = false;
     }
 
-    public class RewardBasedVideoAd
+    public class RewardBasedVideoAd : Ad
     {
         static RewardBasedVideoAd instance;
         public static RewardBasedVideoAd Instance => instance ??= new RewardBasedVideoAd();
@@ -60,28 +74,19 @@ namespace GoogleMobileAds.Api
         /// <summary>Only a test sets this: the next video is closed before its reward.</summary>
         public static bool CloseBeforeReward;
 
-        bool loaded;
-        public event EventHandler<EventArgs> OnAdLoaded, OnAdOpening, OnAdStarted, OnAdClosed, OnAdLeavingApplication;
-        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+        public event EventHandler<EventArgs> OnAdStarted;
         public event EventHandler<Reward> OnAdRewarded;
 
-        public void LoadAd(AdRequest request, string adUnitId)
-        {
-            loaded = true;
-            OnAdLoaded?.Invoke(this, EventArgs.Empty);
-        }
-
-        public bool IsLoaded() => loaded;
+        public void LoadAd(AdRequest request, string adUnitId) => Load();
 
         public void Show()
         {
             if (!loaded) return;
-            loaded = false;
-            OnAdOpening?.Invoke(this, EventArgs.Empty);
+            Open();
             OnAdStarted?.Invoke(this, EventArgs.Empty);
             if (CloseBeforeReward) CloseBeforeReward = false;
             else OnAdRewarded?.Invoke(this, new Reward { Type = "coins", Amount = 1 });
-            OnAdClosed?.Invoke(this, EventArgs.Empty);
+            Close();
         }
     }
 }

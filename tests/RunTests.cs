@@ -24,6 +24,7 @@ public class RunTests
         game.Show("wait 3");
         Assert.Equal("269 91", game.Line("Gates"));
         Assert.Matches(@"^0:00:\d\d$", game.Line("Time"));
+        Assert.Matches(@"^(Tree -?12\.0/\d+ ?){10}$", game.Line("Trees"));
 
         game.Show("touch", "wait 2");
         Assert.Contains("rear lights on", game.Output);
@@ -244,6 +245,17 @@ public class RunTests
         }
         Crash(game);
         game.Show("wait 0.6");
+        Assert.Equal("GameOver_panel", game.Line("panels"));
+    }
+
+    [Fact]
+    public void A_video_closed_before_its_reward_goes_to_game_over()
+    {
+        using var game = new Game(online: true);
+        game.Drive();
+        Crash(game);
+        game.Set("GoogleMobileAds.Api.RewardBasedVideoAd", "CloseBeforeReward", true);
+        game.Show("click Game_Over.Continue_Button", "wait 0.6");
         Assert.Equal("GameOver_panel", game.Line("panels"));
     }
 
