@@ -16,7 +16,14 @@ public class Host
     {
         var host = new Host();
         string line;
-        while (!host.Quit && (line = Console.ReadLine()) != null) host.Run(line);
+        while (!host.Quit && (line = Console.ReadLine()) != null)
+        {
+            try { host.Run(line); }
+            catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException)
+            {
+                Console.WriteLine("Cannot read the command: " + line);
+            }
+        }
     }
 
     /// <summary>Starts the game: the scene "Splash", which loads "Main".</summary>
