@@ -34,8 +34,7 @@ namespace UnityEngine
         /// <summary>The host's builder for each scene name.</summary>
         public static Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
         /// <summary>Game time in seconds (scaled).</summary>
-        public static double time;
-        public static int frameCount;
+        static double time;
 
         /// <summary>Every live object of the loaded scenes (prefabs left out).</summary>
         public static IEnumerable<GameObject> SceneObjects => objects.Where(o => o.inScene && !o.destroyed);
@@ -171,7 +170,6 @@ namespace UnityEngine
         /// <summary>Runs one frame of 0.02 s of game time.</summary>
         public static void RunFrame()
         {
-            frameCount++;
             Time.deltaTime = Time.fixedDeltaTime * Time.timeScale;
             time += Time.deltaTime;
             Time.fixedTime = (float)time;

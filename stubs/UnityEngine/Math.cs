@@ -175,6 +175,5 @@ namespace UnityEngine
             ? new System.Random(seed) : new System.Random();
         // The int form leaves out max, as the engine's does.
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
-        public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
     }
 }
