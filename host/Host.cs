@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -62,7 +63,10 @@ public class Host
         }
     }
 
-    /// <summary>Taps a button wired to a public method of the scene's component of that type.</summary>
+    /// <summary>
+    /// Taps the scene's button wired to a public method of the scene's component of that type, while
+    /// that button is on screen and, where it has a Button, enabled.
+    /// </summary>
     void Click(string target, string path)
     {
         int dot = target.LastIndexOf('.');
@@ -70,12 +74,18 @@ public class Host
         MonoBehaviour script = Engine.SceneObjects.SelectMany(o => o.GetComponents<MonoBehaviour>())
             .FirstOrDefault(c => c.GetType().Name == typeName || c.GetType().FullName == typeName);
         MethodInfo method = script?.GetType().GetMethod(methodName, BindingFlags.Public | BindingFlags.Instance);
-        if (method == null)
+        GameObject button = method == null ? null : Scenes.Buttons.GetValueOrDefault(script.GetType().Name + "." + methodName);
+        if (button == null || !button.activeInHierarchy || button.GetComponent<Button>()?.enabled == false)
         {
-            Console.WriteLine("No button for " + target);
+            Console.WriteLine("Nothing to tap for " + target);
             return;
         }
-        object[] args = path == null ? null : new object[] { Find(path) };
+        object[] args = method.GetParameters().Length == 0 ? null : new object[] { path == null ? null : Find(path) };
+        if (args != null && args[0] == null)
+        {
+            Console.WriteLine("Cannot read the command: click " + target + " " + path);
+            return;
+        }
         try
         {
             if (method.Invoke(script, args) is IEnumerator routine) script.StartCoroutine(routine);

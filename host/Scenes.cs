@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using CompleteProject;
 using UnityEngine;
@@ -9,6 +10,15 @@ using UnityEngine.UI;
 /// </summary>
 public static class Scenes
 {
+    /// <summary>The button that a tap on each Type.Method goes to, as the scene wires a button's click.</summary>
+    public static readonly Dictionary<string, GameObject> Buttons = new Dictionary<string, GameObject>();
+
+    static GameObject Wire(GameObject button, params string[] methods)
+    {
+        foreach (string method in methods) Buttons[method] = button;
+        return button;
+    }
+
     static GameObject Obj(string name, Transform parent = null, bool active = true, params System.Type[] types)
     {
         var o = new GameObject(name, types);
@@ -52,6 +62,7 @@ public static class Scenes
 
     public static void BuildMain()
     {
+        Buttons.Clear();
         var canvas = Ui("Canvas", null);
         var ui = canvas.transform;
         var controller = Obj("Game_Controller", null, true, typeof(AudioSource), typeof(Game_Controller), typeof(Game_Controller_1),
@@ -64,52 +75,61 @@ public static class Scenes
 
         // Panels of the menus.
         gc.Start_Panel = Ui("Start_Panel", ui, true, typeof(Animator));
-        Ui("Logo", gc.Start_Panel.transform);
+        Wire(Ui("Start", gc.Start_Panel.transform), "Game_Controller.Open_Start");
         var menu = Ui("Menu", gc.Start_Panel.transform);
         string[] items = { "Start_Game", "Achivement", "Help", "Settings", "More_Game", "Leader_Board", "Exit" };
+        string[] taps = { "Start_Game", "Achivement", "Help", "Settings", "More_Game", "Leader_Board_Show" };
+        string[] downs = { "Start_Game_Down", "Achivement_Down", "Help_Down", "Setting_Down", "More_Game_Down", "Leader_Board_Down" };
         foreach (string item in items) Ui(item, menu.transform);
         for (int i = 0; i < 6; i++)
         {
             Ui("Down", menu.transform.GetChild(i), false);
             Ui("Glow", menu.transform.GetChild(i), false);
+            Wire(menu.transform.GetChild(i).gameObject, "Game_Controller." + taps[i], "Game_Controller." + downs[i]);
             gc.Button_List.Add(menu.transform.GetChild(i).gameObject);
         }
         gc.Start_Panel.GetComponent<Animator>().poses["Home_Anim"] = () => menu.transform.localScale = Vector3.one;
 
         gc.Stage_Panel = Ui("Stage_Panel", ui, false);
         var stage = gc.Stage_Panel.transform;
-        var coins = Label("Total_Coin", Ui("Box", Ui("Coins", stage).transform).transform);
+        var coinBox = Ui("Coins", stage);
+        var coins = Label("Total_Coin", Ui("Box", coinBox.transform).transform);
+        Wire(Ui("Add_Coins", coinBox.transform), "Game_Controller_1.Open_Store");
+        Wire(Ui("Video", coinBox.transform), "GoogleMobileAdsDemoScript.ShowRewardBasedVideo");
         for (int i = 1; i <= 5; i++)
         {
             var card = Ui("Car_Card_" + i, stage, false);
             Ui("Name", card.transform);
             Ui("Stats", card.transform);
         }
-        Ui("Prev", stage);
-        Ui("Next", stage);
-        Ui("Play", stage);
+        Wire(Ui("Prev", stage), "Game_Controller_1.Prev");
+        Wire(Ui("Next", stage), "Game_Controller_1.Next");
+        Wire(Ui("Play", stage), "Game_Controller.Play_Game");
         Label("Siren_Total", Ui("Sirens", stage).transform);
-        Ui("Buy", stage);
+        Wire(Ui("Add_Siren", stage), "Game_Controller_1.Add_Siren_F");
         Label("Price", stage);
-        Ui("Lock", stage);
+        Wire(Ui("Buy", stage), "Game_Controller_1.Buy_Car");
+        Wire(Ui("Back", stage), "Back_Controller.Back_From_Stage_Panel_F");
 
         gc.Help_Panel = Ui("Help_Panel", ui, true, typeof(Animator));
+        Wire(Ui("Close", gc.Help_Panel.transform), "Game_Controller.Help_Close");
         gc.Setting_Panel = Ui("Setting_Panel", ui);
         foreach (string row in new[] { "Music", "Volume" })
         {
-            var r = Ui(row, gc.Setting_Panel.transform);
+            var r = Wire(Ui(row, gc.Setting_Panel.transform), "Game_Controller." + row + "_On_Off");
             Ui("On", r.transform);
             Ui("Off", r.transform);
         }
         gc.Level_Mode_panel = Ui("Level_Mode_panel", ui, true, typeof(Animator));
         Ui("Title", gc.Level_Mode_panel.transform);
-        Ui("Normal", gc.Level_Mode_panel.transform, true, typeof(Button));
-        Ui("Back", gc.Level_Mode_panel.transform);
-        Ui("Mist", gc.Level_Mode_panel.transform, true, typeof(Button));
+        Wire(Ui("Normal", gc.Level_Mode_panel.transform, true, typeof(Button)), "Game_Controller.Normal_Mode_0");
+        Wire(Ui("Back", gc.Level_Mode_panel.transform), "Back_Controller.Back_From_Level_Mode_Panel_F");
+        Wire(Ui("Mist", gc.Level_Mode_panel.transform, true, typeof(Button)), "Game_Controller.Mist_Mode_0");
         Ui("Coming_Soon", gc.Level_Mode_panel.transform, true, typeof(Button));
 
         gc1.Country_Panel = Ui("Country_Panel", ui);
-        var flags = Ui("Content", Ui("Viewport", Ui("Scroll", gc1.Country_Panel.transform).transform).transform);
+        var flags = Wire(Ui("Content", Ui("Viewport", Ui("Scroll", gc1.Country_Panel.transform).transform).transform), "Game_Controller_1.Country_Select");
+        Wire(Ui("Close", gc1.Country_Panel.transform), "Game_Controller_1.Close_Country_Panel");
         for (int i = 0; i < 15; i++)
         {
             Ui(i.ToString(), flags.transform, true, typeof(Image));
@@ -117,9 +137,14 @@ public static class Scenes
         }
         gc1.Flag_Material = new Material { name = "Flag" };
         gc1.Store_Panel = Ui("Store_Panel", ui, true, typeof(Animator));
+        Wire(Ui("Close", gc1.Store_Panel.transform), "Game_Controller_1.Close_Store");
         gc1.Warning_Panel = Ui("Warning_Panel", ui);
         back.Pause_Panel = Ui("Pause_Panel", ui, false);
+        Wire(Ui("Resume", back.Pause_Panel.transform), "Back_Controller.Resume_From_Game");
+        Wire(Ui("Exit", back.Pause_Panel.transform), "Back_Controller.Exti_From_Game");
         back.Exit_Panel = Ui("Exit_Panel", ui);
+        Wire(Ui("Yes", back.Exit_Panel.transform), "Back_Controller.Yes_Exit");
+        Wire(Ui("No", back.Exit_Panel.transform), "Back_Controller.No_Exit");
 
         // The heads-up display of a run.
         gc.Game_Play_Design = Ui("Game_Play_Design", ui);
@@ -132,9 +157,9 @@ public static class Scenes
         gc.Speed_Kato = Ui("Needle", gc.Speedometer.transform);
         gc.Red_Alert = Ui("Red_Alert", ui);
         gc.Starting_Counter_T = Label("Counter", hud);
-        gc.Break = Ui("Brake_Bar", hud, true, typeof(Image));
+        gc.Break = Wire(Ui("Brake_Bar", hud, true, typeof(Image)), "Game_Controller_1.Break_On", "Game_Controller_1.Break_Off");
         Ui("Break_Used", gc.Break.transform, true, typeof(Image));
-        gc.Siren_R = Ui("Siren_Button", hud);
+        gc.Siren_R = Wire(Ui("Siren_Button", hud), "Game_Controller.Siren_Down", "Game_Controller.Start_Siren");
         gc.Siren_B = Ui("Siren_Bar", hud, true, typeof(Image));
         gc.Siren_Count = Label("Siren_Count", hud).gameObject;
         string[] colours = { "Blue", "Green", "Yellow", "Red" };
@@ -149,8 +174,8 @@ public static class Scenes
 
         over.Continue_panel = Ui("Continue_panel", ui, true, typeof(Animator));
         Ui("Continue_Bar", over.Continue_panel.transform, true, typeof(Image));
-        Ui("Continue", over.Continue_panel.transform, true, typeof(Button));
-        Ui("No_Thanks", over.Continue_panel.transform, true, typeof(Button));
+        Wire(Ui("Continue", over.Continue_panel.transform, true, typeof(Button)), "Game_Over.Continue_Button");
+        Wire(Ui("No_Thanks", over.Continue_panel.transform, true, typeof(Button)), "Game_Over.No_Thanxs_Button");
         over.GameOver_panel = Ui("GameOver_panel", ui, true, typeof(Animator));
         Ui("Title", over.GameOver_panel.transform);
         foreach (string row in new[] { "Score", "Best", "Coins", "Distance", "Time" })
@@ -159,8 +184,8 @@ public static class Scenes
             Label("Caption", r.transform, row);
             Label("Result_" + row, r.transform);
         }
-        Ui("Retry", over.GameOver_panel.transform, true, typeof(Button));
-        Ui("Home", over.GameOver_panel.transform, true, typeof(Button));
+        Wire(Ui("Retry", over.GameOver_panel.transform, true, typeof(Button)), "Game_Over.Retry_Button");
+        Wire(Ui("Home", over.GameOver_panel.transform, true, typeof(Button)), "Game_Over.Home_Button");
         over.Tic_Tic_Sound = new AudioClip { name = "Tic_Tic", length = 0.5f };
         over.Game_over_Sound = new AudioClip { name = "Game_Over", length = 1f };
 
@@ -174,10 +199,12 @@ public static class Scenes
         ads.Loader = Ui("Loader", ui);
         Ui("Spinner", ads.Loader.transform);
         ads.No_Connection_Panel = Ui("No_Connection_Panel", ui);
+        Wire(Ui("Close", ads.No_Connection_Panel.transform), "GoogleMobileAdsDemoScript.Close_No_Connection_Panel");
         Obj("Leader_Board", null, true, typeof(Leader_Board)).GetComponent<Leader_Board>().Authentication = Ui("Authentication", ui);
         var store = Obj("Purchaser", null, true, typeof(Purchaser)).GetComponent<Purchaser>();
         store.coinText = coins;
-        store.Product_Price = Enumerable.Range(1, 5).Select(i => Label("Price_" + i, gc1.Store_Panel.transform)).ToArray();
+        string[] packs = { "BuyConsumable", "BuyConsumable1", "BuyConsumable2", "BuyConsumable3", "BuyConsumable4" };
+        store.Product_Price = Enumerable.Range(1, 5).Select(i => Label("Price_" + i, Wire(Ui("Pack_" + i, gc1.Store_Panel.transform), "Purchaser." + packs[i - 1]).transform)).ToArray();
 
         // Sounds: click, siren, coin, engine, countdown, crash, tick and game over, brake.
         foreach (string sound in new[] { "Click", "Siren", "Coin", "Engine", "Countdown", "Crash", "Tic_Tic", "Brake" })

@@ -40,7 +40,8 @@ public class MenuTests
         using (var game = new Game())
         {
             data = game.Data;
-            game.Show("click Game_Controller_1.Country_Select Country_Panel/Scroll/Viewport/Content/3");
+            game.Show("click Game_Controller_1.Country_Select Country_Panel/Scroll/Viewport/Content/3", "click Game_Controller_1.Country_Select");
+            Assert.Contains("Cannot read the command", game.Output);
             Assert.Equal("Flag_3, highlighted 3", game.Line("Flag"));
             Assert.Equal("3", game.Prefs()["Flag_num"]);
             game.Show("click Game_Controller_1.Close_Country_Panel");

@@ -278,7 +278,8 @@ public class RunTests
         game.Drive();
         game.Do("touch", "wait 65", "release");
         Crash(game);
-        game.Show("click Game_Over.No_Thanxs_Button", "wait 0.6");
+        game.Show("click Game_Over.No_Thanxs_Button", "click Game_Over.No_Thanxs_Button", "wait 0.6");
+        Assert.DoesNotContain("Exception", game.Output);
         int score = int.Parse(game.Line("Result_Score"));
         Assert.Matches(@"^1 : \d\d : \d\d$", game.Line("Result_Time"));
         Assert.Equal("999999", game.Line("Result_Best"));

@@ -14,21 +14,21 @@ public class ShopTests
     public void Car_selection_shows_coins_sirens_prices_and_locks_within_both_ends()
     {
         using var game = AtCarSelection();
-        Assert.Equal("Coins Car_Card_1 Next Play Sirens Buy", game.Line("Stage_Panel"));
+        Assert.Equal("Coins Car_Card_1 Next Play Sirens Add_Siren Back", game.Line("Stage_Panel"));
         Assert.Equal(("0", "3"), (game.Line("Total_Coin"), game.Line("Siren_Total")));
         string[] prices = { "100000", "500000", "1200000", "2000000" };
         foreach (string price in prices)
         {
             game.Show("click Game_Controller_1.Next");
             Assert.Equal(price, game.Line("Price"));
-            Assert.Contains("Lock", game.Line("Stage_Panel"));
+            Assert.Contains("Price Buy", game.Line("Stage_Panel"));
         }
         Assert.DoesNotContain("Next", game.Line("Stage_Panel"));
         game.Show("click Game_Controller_1.Next");
         Assert.Contains("Car_Card_5", game.Line("Stage_Panel"));
         for (int i = 0; i < 5; i++) game.Do("click Game_Controller_1.Prev");
         game.Show();
-        Assert.Equal("Coins Car_Card_1 Next Play Sirens Buy", game.Line("Stage_Panel"));
+        Assert.Equal("Coins Car_Card_1 Next Play Sirens Add_Siren Back", game.Line("Stage_Panel"));
         game.Show("click Back_Controller.Back_From_Stage_Panel_F");
         Assert.Equal("Start_Panel", game.Line("panels"));
     }
@@ -47,14 +47,16 @@ public class ShopTests
     [Fact]
     public void Buying_a_car_takes_its_price_and_unlocks_it_or_opens_the_store()
     {
-        using var game = AtCarSelection(new { first = 1, Total_Coin = 150000, Car_3 = 0 });
+        using var game = AtCarSelection(new { first = 1, Total_Coin = 250000, Car_3 = 0 });
         game.Show("click Game_Controller_1.Next", "click Game_Controller_1.Buy_Car");
-        Assert.DoesNotContain("Lock", game.Line("Stage_Panel"));
-        Assert.Equal("50000", game.Line("Total_Coin"));
-        Assert.Equal(("1", "50000"), (game.Prefs()["Car_2"], game.Prefs()["Total_Coin"]));
+        Assert.DoesNotContain("Buy", game.Line("Stage_Panel"));
+        Assert.Equal("150000", game.Line("Total_Coin"));
+        Assert.Equal(("1", "150000"), (game.Prefs()["Car_2"], game.Prefs()["Total_Coin"]));
+        game.Do("click Game_Controller_1.Buy_Car");
+        Assert.Equal("150000", game.Prefs()["Total_Coin"]);
         game.Show("click Game_Controller_1.Next", "click Game_Controller_1.Buy_Car");
         Assert.Contains("Store_Panel", game.Line("panels"));
-        Assert.Equal(("0", "50000"), (game.Prefs()["Car_3"], game.Prefs()["Total_Coin"]));
+        Assert.Equal(("0", "150000"), (game.Prefs()["Car_3"], game.Prefs()["Total_Coin"]));
     }
 
     [Fact]
@@ -102,6 +104,7 @@ public class ShopTests
     public void Paid_coin_packs_add_their_coins_and_show_the_total()
     {
         using var game = AtCarSelection(online: true);
+        game.Do("click Game_Controller_1.Open_Store");
         int total = 0;
         string[] buttons = { "BuyConsumable", "BuyConsumable1", "BuyConsumable2", "BuyConsumable3", "BuyConsumable4" };
         int[] coins = { 5000, 10000, 50000, 100000, 200000 };
