@@ -110,11 +110,11 @@ public class Game_Controller : MonoBehaviour
             // Starting_counter_End to true after the gates open. Ready_For_Game_Start sets timer
             // back to 0 before each run.
             timer += Time.deltaTime;
-            m = ((int)timer / 60).ToString();
-
-            // The seconds stay below 60 before rounding, but "f2" can round 59.996 up to "60.00".
-            // The HUD then briefly shows 60 in the seconds field.
-            s = (timer % 60).ToString("f2");
+            // The minutes and seconds come from the time rounded to hundredths, so 59.996 shows
+            // as 1:00:00, not as 60 in the seconds field.
+            float rounded = Mathf.RoundToInt(timer * 100) / 100f;
+            m = ((int)rounded / 60).ToString();
+            s = (rounded % 60).ToString("f2");
 
             a = float.Parse(s);
 
@@ -124,7 +124,7 @@ public class Game_Controller : MonoBehaviour
             // 75.456 gives m = "1", s = "15.46" and a = 15.46, so the HUD shows 1:15:46. The
             // float.Parse of s follows the current culture, so the text from ToString and the
             // parse must use the same decimal separator.
-            Game_Play_Design.transform.GetChild(2).transform.GetChild(0).GetComponent<Text>().text = string.Format("{0:0}:{1:00}:{2:00}",int.Parse(m),(int)a, (int)((a - (int)a) * 100));
+            Game_Play_Design.transform.GetChild(2).transform.GetChild(0).GetComponent<Text>().text = string.Format("{0:0}:{1:00}:{2:00}",int.Parse(m),(int)a, Mathf.RoundToInt((a - (int)a) * 100));
         }
         
     }
@@ -558,13 +558,12 @@ public class Game_Controller : MonoBehaviour
     }
     public IEnumerator Normal_Mode()
     {
-        // The mode setup waits the length of the click clip so that the click sound finishes
-        // first. The mode buttons stay enabled until then, so a fast second tap can start a second
-        // setup.
-        yield return new WaitForSeconds(Sounde_Contro_List[0].GetComponent<AudioSource>().clip.length);
+        // The mode buttons are disabled first, so a fast second tap cannot start a second setup;
+        // the setup then waits the length of the click clip so that the click sound finishes.
         Level_Mode_panel.transform.GetChild(1).GetComponent<Button>().enabled = false;
         Level_Mode_panel.transform.GetChild(3).GetComponent<Button>().enabled = false;
         Level_Mode_panel.transform.GetChild(4).GetComponent<Button>().enabled = false;
+        yield return new WaitForSeconds(Sounde_Contro_List[0].GetComponent<AudioSource>().clip.length);
 
         Players_Car_list[Current_car_index].SetActive(true);
 
@@ -601,10 +600,10 @@ public class Game_Controller : MonoBehaviour
     }
     public IEnumerator Mist_Mode()
     {
-        yield return new WaitForSeconds(Sounde_Contro_List[0].GetComponent<AudioSource>().clip.length);
         Level_Mode_panel.transform.GetChild(1).GetComponent<Button>().enabled = false;
         Level_Mode_panel.transform.GetChild(3).GetComponent<Button>().enabled = false;
         Level_Mode_panel.transform.GetChild(4).GetComponent<Button>().enabled = false;
+        yield return new WaitForSeconds(Sounde_Contro_List[0].GetComponent<AudioSource>().clip.length);
 
         Players_Car_list[Current_car_index].SetActive(true);
         Players_Car_list[Current_car_index].transform.position = new Vector3(0f, Players_Car_list[Current_car_index].transform.position.y, 60f);

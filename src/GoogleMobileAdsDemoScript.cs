@@ -168,8 +168,8 @@ public class GoogleMobileAdsDemoScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Polls at most about 400 times. WaitForSeconds(0.001f) resumes about once per frame, so the
-    /// limit counts frames: roughly 6.7 s at 60 fps.
+    /// Polls at most about 400 times, each after its connection check has completed, then
+    /// WaitForSeconds(0.001f) waits about one more frame.
     /// </summary>
     IEnumerator LoadRewardedvideoad()
     {
@@ -179,6 +179,7 @@ public class GoogleMobileAdsDemoScript : MonoBehaviour
         while (!this.rewardBasedVideo.IsLoaded())
         {
             WWW www = new WWW("https://www.google.com");
+            yield return www;
 
             if (www.error != null)
             {

@@ -57,11 +57,11 @@ public class JsonParsing : MonoBehaviour
 
         for (int i = 0; i < InfoJson["data"].Count; i++)
         {
-            // Entries with an empty image are skipped. Applink keys keep the JSON index i, so
-            // skips leave gaps, while image files are numbered by position in the kept list.
+            // Entries with an empty image are skipped. Applink keys and image files are both
+            // numbered by position in the kept list, so each link pairs with its image.
             if (InfoJson["data"][i]["full_thumb_image"].ToString() != string.Empty)
             {
-                PlayerPrefs.SetString("Applink" + i, InfoJson["data"][i]["app_link"].ToString());
+                PlayerPrefs.SetString("Applink" + PJD.full_thumb_image.Count, InfoJson["data"][i]["app_link"].ToString());
                 string fulls_iamge = InfoJson["data"][i]["full_thumb_image"].ToString();
                 // Spaces are escaped as %20 so the image URL can be requested.
                 fulls_iamge = fulls_iamge.Replace(" ", "%20");
@@ -93,6 +93,11 @@ public class JsonParsing : MonoBehaviour
                 Texture2D texture = new Texture2D(480, 800);
                 WWW www = new WWW(Urls[i]);
                 yield return www;
+                // A failed download stores nothing more and leaves the ad not marked ready.
+                if (www.error != null)
+                {
+                    yield break;
+                }
                 www.LoadImageIntoTexture(texture);
 
                 PJD.FullImage.Add(Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0f, 0f)));
@@ -101,7 +106,7 @@ public class JsonParsing : MonoBehaviour
                 print("path___" + i + " ----- " + path);
                 File.WriteAllBytes(path, texture.EncodeToJPG());
 
-                PlayerPrefs.SetInt("totalcount", PlayerPrefs.GetInt("totalcount") + 1);
+                PlayerPrefs.SetInt("totalcount", i + 1);
             }
         }
         // Set only after every image has been downloaded and written.

@@ -56,7 +56,9 @@ public class Magnet_CS : MonoBehaviour
             magnet_Timer.transform.GetChild(0).GetComponent<Text>().text = timer.ToString();
             z += Random.Range(2000, 4000);
             transform.position = new Vector3(Random.Range(-5, 5), 2f, z);
-            StartCoroutine(Magnet_Deactive());
+            // The countdown of an earlier pickup is stopped, so only one runs.
+            StopCoroutine("Magnet_Deactive");
+            StartCoroutine("Magnet_Deactive");
         }
     }
     public IEnumerator Magnet_Deactive()

@@ -17,8 +17,8 @@ public class Rotate_Display_Car : MonoBehaviour
         }
         else if (Game_Controller.Instance.Stage_Panel.activeSelf == true)
         {
-            // This uses fixedDeltaTime, so the spin rate depends on the frame rate.
-            transform.Rotate(0, Time.fixedDeltaTime * 40, 0);
+            // The stage panel spins the car around its y axis at 40 degrees a second.
+            transform.Rotate(0, Time.deltaTime * 40, 0);
         }
 
 

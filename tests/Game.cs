@@ -29,13 +29,13 @@ public sealed class Game : IDisposable
     public readonly string Data;
     public string Output;
 
-    /// <summary>Starts the game; online points WWW_ROOT at the stand-in internet.</summary>
-    public Game(bool online = false, string data = null, object prefs = null, int seed = 1)
+    /// <summary>Starts the game; online points WWW_ROOT at the stand-in internet, www at another copy of it.</summary>
+    public Game(bool online = false, string data = null, object prefs = null, int seed = 1, string www = null)
     {
         Data = data ?? Directory.CreateTempSubdirectory("racing-test").FullName;
         if (prefs != null) File.WriteAllText(Path.Combine(Data, "PlayerPrefs.json"), JsonSerializer.Serialize(prefs));
         Environment.SetEnvironmentVariable("DATA_PATH", Data);
-        Environment.SetEnvironmentVariable("WWW_ROOT", online ? Www : null);
+        Environment.SetEnvironmentVariable("WWW_ROOT", www ?? (online ? Www : null));
         Environment.SetEnvironmentVariable("RANDOM_SEED", seed.ToString());
         Type type = context.LoadFromAssemblyName(new AssemblyName("Host")).GetType("Host");
         object made = null;

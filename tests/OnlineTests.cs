@@ -59,18 +59,40 @@ public class OnlineTests
             Assert.False(offline.Prefs().ContainsKey("Status"));
             Assert.False(File.Exists(Path.Combine(offline.Data, "texture0")));
         }
-        using var game = new Game(online: true);
-        game.Do("wait 0.2");
-        var prefs = game.Prefs();
-        Assert.Equal(("1", "1", "2", "2"), (prefs["Status"], prefs["HaveAd"], prefs["more_applinks_len"], prefs["totalcount"]));
-        // The entry with an empty image is skipped: its link is not saved and the images stay numbered 0, 1.
-        Assert.EndsWith("com.example.one", prefs["Applink0"]);
-        Assert.False(prefs.ContainsKey("Applink1"));
-        Assert.EndsWith("com.example.two", prefs["Applink2"]);
-        Assert.EndsWith("com.example.four", prefs["MoreAppLink1"]);
-        Assert.Equal(File.ReadAllBytes(Path.Combine(Game.Www, "apps-api.example", "images", "promo one.jpg")),
-            File.ReadAllBytes(Path.Combine(game.Data, "texture0")));
-        Assert.True(File.Exists(Path.Combine(game.Data, "texture1")));
+        string data;
+        using (var game = new Game(online: true))
+        {
+            data = game.Data;
+            game.Do("wait 0.2");
+            var prefs = game.Prefs();
+            Assert.Equal(("1", "1", "2", "2"), (prefs["Status"], prefs["HaveAd"], prefs["more_applinks_len"], prefs["totalcount"]));
+            // The entry with an empty image is skipped: links and images alike are numbered 0, 1.
+            Assert.EndsWith("com.example.one", prefs["Applink0"]);
+            Assert.EndsWith("com.example.two", prefs["Applink1"]);
+            Assert.False(prefs.ContainsKey("Applink2"));
+            Assert.EndsWith("com.example.four", prefs["MoreAppLink1"]);
+            Assert.Equal(File.ReadAllBytes(Path.Combine(Game.Www, "apps-api.example", "images", "promo one.jpg")),
+                File.ReadAllBytes(Path.Combine(game.Data, "texture0")));
+            Assert.True(File.Exists(Path.Combine(game.Data, "texture1")));
+        }
+        using (var again = new Game(online: true, data: data))
+        {
+            again.Do("wait 0.2");
+            Assert.Equal("2", again.Prefs()["totalcount"]);
+        }
+        // The second image cannot be fetched: the first is kept, the ad is not marked ready.
+        string www = Directory.CreateTempSubdirectory("racing-www").FullName;
+        foreach (string file in Directory.GetFiles(Game.Www, "*", SearchOption.AllDirectories).Where(f => !f.EndsWith("promo_two.jpg")))
+        {
+            string copy = Path.Combine(www, Path.GetRelativePath(Game.Www, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(copy));
+            File.Copy(file, copy);
+        }
+        using var failed = new Game(www: www);
+        failed.Do("wait 0.2");
+        Assert.Equal("1", failed.Prefs()["totalcount"]);
+        Assert.False(failed.Prefs().ContainsKey("HaveAd"));
+        Assert.False(File.Exists(Path.Combine(failed.Data, "texture1")));
     }
 
     [Fact]
