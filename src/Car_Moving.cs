@@ -100,7 +100,7 @@ public class Car_Moving: MonoBehaviour
                                 Car_Speed += 0.1f;
                             }
 
-                            Game_Controller_1.Instance.Car_Spped_Ma_jay_6 = true;
+                            Game_Controller_1.Instance.Car_Speed_Up = true;
                             // Forward offset per step is Car_Speed / 2 * fixedDeltaTime, so speed
                             // 100 at a 0.02 s step moves 1 unit per step, 50 units per second. The
                             // sideways offset comes straight from tilt and is not scaled by time.
@@ -176,7 +176,7 @@ public class Car_Moving: MonoBehaviour
                             Car_Speed = Car_Min_Speed;
                         }
 
-                        Game_Controller_1.Instance.Car_Spped_Ma_jay_6 = false;
+                        Game_Controller_1.Instance.Car_Speed_Up = false;
 
                         movement = new Vector3(Input.acceleration.x * 0.4f, 0f, Car_Speed / 2 * Time.fixedDeltaTime);
                         gameObject.transform.GetChild(0).gameObject.SetActive(false);
@@ -203,7 +203,7 @@ public class Car_Moving: MonoBehaviour
                                 Car_Speed += 0.2f;
                             }
 
-                            Game_Controller_1.Instance.Car_Spped_Ma_jay_6 = true;
+                            Game_Controller_1.Instance.Car_Speed_Up = true;
                             movement = new Vector3(Input.acceleration.x * 0.5f, 0f, Car_Speed / 2 * Time.fixedDeltaTime);
 
                             gameObject.transform.GetChild(0).gameObject.SetActive(true);
@@ -265,7 +265,7 @@ public class Car_Moving: MonoBehaviour
                             Car_Speed = Car_Min_Speed;
                         }
 
-                        Game_Controller_1.Instance.Car_Spped_Ma_jay_6 = false;
+                        Game_Controller_1.Instance.Car_Speed_Up = false;
 
                         movement = new Vector3(Input.acceleration.x * 0.45f, 0f, Car_Speed / 2 * Time.fixedDeltaTime);
                         gameObject.transform.GetChild(0).gameObject.SetActive(false);
@@ -289,7 +289,7 @@ public class Car_Moving: MonoBehaviour
                                 Car_Speed += 0.3f;
                             }
 
-                            Game_Controller_1.Instance.Car_Spped_Ma_jay_6 = true;
+                            Game_Controller_1.Instance.Car_Speed_Up = true;
                             movement = new Vector3(Input.acceleration.x * 0.55f, 0f, Car_Speed / 2 * Time.fixedDeltaTime);
 
                             gameObject.transform.GetChild(0).gameObject.SetActive(true);
@@ -351,7 +351,7 @@ public class Car_Moving: MonoBehaviour
                             Car_Speed = Car_Min_Speed;
                         }
 
-                        Game_Controller_1.Instance.Car_Spped_Ma_jay_6 = false;
+                        Game_Controller_1.Instance.Car_Speed_Up = false;
 
                         movement = new Vector3(Input.acceleration.x * 0.5f, 0f, Car_Speed / 2 * Time.fixedDeltaTime);
                         gameObject.transform.GetChild(0).gameObject.SetActive(false);
@@ -375,7 +375,7 @@ public class Car_Moving: MonoBehaviour
                                 Car_Speed += 0.4f;
                             }
 
-                            Game_Controller_1.Instance.Car_Spped_Ma_jay_6 = true;
+                            Game_Controller_1.Instance.Car_Speed_Up = true;
                             movement = new Vector3(Input.acceleration.x * 0.58f, 0f, Car_Speed / 2 * Time.fixedDeltaTime);
 
                             gameObject.transform.GetChild(0).gameObject.SetActive(true);
@@ -436,7 +436,7 @@ public class Car_Moving: MonoBehaviour
                             Car_Speed = Car_Min_Speed;
                         }
 
-                        Game_Controller_1.Instance.Car_Spped_Ma_jay_6 = false;
+                        Game_Controller_1.Instance.Car_Speed_Up = false;
 
                         movement = new Vector3(Input.acceleration.x * 0.55f, 0f, Car_Speed / 2 * Time.fixedDeltaTime);
                         gameObject.transform.GetChild(0).gameObject.SetActive(false);
@@ -460,7 +460,7 @@ public class Car_Moving: MonoBehaviour
                                 Car_Speed += 0.5f;
                             }
 
-                            Game_Controller_1.Instance.Car_Spped_Ma_jay_6 = true;
+                            Game_Controller_1.Instance.Car_Speed_Up = true;
                             movement = new Vector3(Input.acceleration.x * 0.6f, 0f, Car_Speed / 2 * Time.fixedDeltaTime);
 
                             gameObject.transform.GetChild(0).gameObject.SetActive(true);
@@ -522,7 +522,7 @@ public class Car_Moving: MonoBehaviour
                             Car_Speed = Car_Min_Speed;
                         }
 
-                        Game_Controller_1.Instance.Car_Spped_Ma_jay_6 = false;
+                        Game_Controller_1.Instance.Car_Speed_Up = false;
 
 
                         movement = new Vector3(Input.acceleration.x * 0.58f, 0f, Car_Speed / 2 * Time.fixedDeltaTime);

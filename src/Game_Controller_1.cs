@@ -26,7 +26,7 @@ public class Game_Controller_1 : MonoBehaviour
     [HideInInspector]
     public bool Car_Collide_To_OtherCar;
     [HideInInspector]
-    public bool Car_Spped_Ma_jay_6;
+    public bool Car_Speed_Up;
     [HideInInspector]
     public bool Car_Break;
     [HideInInspector]
@@ -156,7 +156,7 @@ public class Game_Controller_1 : MonoBehaviour
         Change_num = 0;
         Car_Collide_To_Road = false;
         Car_Collide_To_OtherCar = false;
-        Car_Spped_Ma_jay_6 = false;
+        Car_Speed_Up = false;
         Car_Break = false;
         Distance = 0;
         Score = 0;
@@ -201,7 +201,7 @@ public class Game_Controller_1 : MonoBehaviour
         if (Game_Controller.Instance.Starting_counter_End)
         {
 
-            if (Car_Spped_Ma_jay_6)
+            if (Car_Speed_Up)
             {
 
                 // The gauge fills one colour at a time: blue, then green, then yellow, then red.
@@ -252,7 +252,7 @@ public class Game_Controller_1 : MonoBehaviour
             else 
             {
                 
-                // When Car_Spped_Ma_jay_6 is false, the gauge drains in the reverse order, red
+                // When Car_Speed_Up is false, the gauge drains in the reverse order, red
                 // first, at 120 per second. That takes about 220 / 120 ≈ 1.8 s per bar back down
                 // to 50.
                 if (Red[0].GetComponent<RectTransform>().rect.width > 50)

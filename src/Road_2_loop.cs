@@ -127,7 +127,7 @@ public class Road_2_loop : MonoBehaviour {
 					other.transform.GetChild (6).gameObject.SetActive (false);				
 
 					// Damp if car going very fast.........
-					if (Game_Controller_1.Instance.Car_Spped_Ma_jay_6) {
+					if (Game_Controller_1.Instance.Car_Speed_Up) {
 
 						if (other.transform.position.x < 0f) {
 

@@ -119,7 +119,7 @@ public class Road_3_Loop : MonoBehaviour
 
             // The faster case uses stronger push and tilt ranges. Random.Range with int arguments
             // leaves out the max, so the forward push is 13000 to 15999.
-            if (Game_Controller_1.Instance.Car_Spped_Ma_jay_6 == true)
+            if (Game_Controller_1.Instance.Car_Speed_Up == true)
             {
                 // The car is pushed and tilted toward the middle of the road, away from the side
                 // it was on.

@@ -127,7 +127,7 @@ public class Road_Loop : MonoBehaviour
             other.transform.GetChild(4).gameObject.SetActive(false);
             other.transform.GetChild(6).gameObject.SetActive(false);
 
-            if (Game_Controller_1.Instance.Car_Spped_Ma_jay_6 == true)
+            if (Game_Controller_1.Instance.Car_Speed_Up == true)
             {
                 // The car is shoved sideways toward the middle and rolled, with the roll sign
                 // following the side it was on.

@@ -150,7 +150,7 @@ public class other_cars_Moving : MonoBehaviour
 					}
 
 					// Damp if car going very fast.........
-					if (Game_Controller_1.Instance.Car_Spped_Ma_jay_6) {
+					if (Game_Controller_1.Instance.Car_Speed_Up) {
 						
 							other.GetComponent<Rigidbody> ().AddForce (Vector3.forward * Random.Range (25000, 35000));
 							other.GetComponent<Rigidbody> ().AddForce (Vector3.up * Random.Range (2000, 3000));
