@@ -26,7 +26,7 @@ public class Game_Controller : MonoBehaviour
     [HideInInspector]
     public string m, s;
     [HideInInspector]
-    public float a;
+    public float seconds;
     [HideInInspector]
     public bool siren_Get , Is_siren;
 
@@ -111,20 +111,20 @@ public class Game_Controller : MonoBehaviour
             // back to 0 before each run.
             timer += Time.deltaTime;
             // The minutes and seconds come from the time rounded to hundredths, so 59.996 shows
-            // as 1:00:00, not as 60 in the seconds field.
+            // as 1:00:00, not as 60 in the seconds place.
             float rounded = Mathf.RoundToInt(timer * 100) / 100f;
             m = ((int)rounded / 60).ToString();
             s = (rounded % 60).ToString("f2");
 
-            a = float.Parse(s);
+            seconds = float.Parse(s);
 
             Game_Play_Design.transform.GetChild(0).transform.GetChild(0).GetComponent<Text>().text = Game_Controller_1.Instance.Score.ToString();
             Game_Play_Design.transform.GetChild(1).transform.GetChild(0).GetComponent<Text>().text = ((int)Game_Controller_1.Instance.Distance).ToString();
             // The time string is built from the "f2" text of the seconds. For example, timer =
-            // 75.456 gives m = "1", s = "15.46" and a = 15.46, so the HUD shows 1:15:46. The
+            // 75.456 gives m = "1", s = "15.46" and seconds = 15.46, so the HUD shows 1:15:46. The
             // float.Parse of s follows the current culture, so the text from ToString and the
             // parse must use the same decimal separator.
-            Game_Play_Design.transform.GetChild(2).transform.GetChild(0).GetComponent<Text>().text = string.Format("{0:0}:{1:00}:{2:00}",int.Parse(m),(int)a, Mathf.RoundToInt((a - (int)a) * 100));
+            Game_Play_Design.transform.GetChild(2).transform.GetChild(0).GetComponent<Text>().text = string.Format("{0:0}:{1:00}:{2:00}",int.Parse(m),(int)seconds, Mathf.RoundToInt((seconds - (int)seconds) * 100));
         }
         
     }

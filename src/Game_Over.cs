@@ -103,10 +103,10 @@ public class Game_Over : MonoBehaviour {
 		GameOver_panel.transform.GetChild (2).GetChild (1).GetComponent<Text> ().text = PlayerPrefs.GetInt ("High_Score").ToString();
 		GameOver_panel.transform.GetChild (3).GetChild (1).GetComponent<Text> ().text = Game_Controller_1.Instance.Coins.ToString();
 		GameOver_panel.transform.GetChild (4).GetChild (1).GetComponent<Text> ().text = Game_Controller.Instance.Game_Play_Design.transform.GetChild (1).transform.GetChild (0).GetComponent<Text> ().text;
-		// Splits Game_Controller.Instance.a into whole and hundredths parts for the second and
-		// third fields, e.g. a = 12.34 with m = "3" gives "3 : 12 : 34". The fraction is
+		// Splits Game_Controller.Instance.seconds into whole and hundredths parts for the second and
+		// third fields, e.g. seconds = 12.34 with m = "3" gives "3 : 12 : 34". The fraction is
 		// rounded, since a float such as 15.29 lies just below it.
-		GameOver_panel.transform.GetChild (5).GetChild (1).GetComponent<Text> ().text = string.Format ("{0:0} : {1:00} : {2:00}", int.Parse(Game_Controller.Instance.m),(int)Game_Controller.Instance.a, Mathf.RoundToInt((Game_Controller.Instance.a - (int)Game_Controller.Instance.a) * 100f));
+		GameOver_panel.transform.GetChild (5).GetChild (1).GetComponent<Text> ().text = string.Format ("{0:0} : {1:00} : {2:00}", int.Parse(Game_Controller.Instance.m),(int)Game_Controller.Instance.seconds, Mathf.RoundToInt((Game_Controller.Instance.seconds - (int)Game_Controller.Instance.seconds) * 100f));
 		// Freezes the player and all traffic in place, so nothing keeps moving behind the summary
 		// panel.
 		Game_Controller.Instance.Players_Car_list[Game_Controller.Instance.Current_car_index].GetComponent<Rigidbody> ().isKinematic = true;
