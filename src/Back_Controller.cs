@@ -142,7 +142,7 @@ public class Back_Controller : MonoBehaviour {
 		Game_Controller.Instance.siren_Get = false;
 
 		Magnet_CS.Instance.magnet_Timer.SetActive (false);
-		Magnet_CS.Instance.Magnet_Get = false;;
+		Magnet_CS.Instance.Magnet_Get = false;
 		Game_Over.Instance.Home_Button ();
 	}
 

@@ -391,7 +391,7 @@ public class Game_Controller : MonoBehaviour
             // The card sizes depend on the width-to-height ratio. At 0.75 and above, 4:3 and
             // wider, one size is used; from 0.66 up to 0.75 another; and below that, the taller
             // phones, a third.
-            if ((float)Screen.width / (float)Screen.height >= 0.75f)
+            if ((float)Screen.width / Screen.height >= 0.75f)
             {
                 for (int i = 1; i < 6; i++)
                 {
@@ -399,7 +399,7 @@ public class Game_Controller : MonoBehaviour
                     Stage_Panel.transform.GetChild(i).transform.GetChild(1).GetComponent<RectTransform>().sizeDelta = new Vector2(160f, 185f);
                 }
             }
-            else if ((float)Screen.width / (float)Screen.height >= 0.66f && (float)Screen.width / (float)Screen.height < 0.75f)
+            else if ((float)Screen.width / Screen.height >= 0.66f && (float)Screen.width / Screen.height < 0.75f)
             {
                 for (int i = 1; i < 6; i++)
                 {
