@@ -24,12 +24,12 @@ public class Main_Car_Detector : MonoBehaviour
         // before the start countdown has ended.
         if (other.gameObject.tag == "Detector" && Main_Car_detected==false && Game_Controller.Instance.Starting_counter_End)
         {
-            StartCoroutine(Other_Car_Side_Ape_chhe(other.gameObject.transform.parent.gameObject));
+            StartCoroutine(Other_Car_Give_Side(other.gameObject.transform.parent.gameObject));
             Main_Car_detected=true;
         }
     }
 
-    public IEnumerator Other_Car_Side_Ape_chhe(GameObject obj)
+    public IEnumerator Other_Car_Give_Side(GameObject obj)
     {
         // This car is left of obj. It moves one lane further left, or from the leftmost lane (x <=
         // -5) right to 1.75. Above 1.75 no branch matches, and the car only straightens.
