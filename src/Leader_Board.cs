@@ -102,8 +102,7 @@ public class Leader_Board : MonoBehaviour
                         if (ok)
                         {
                             // The long score is narrowed to int to fit PlayerPrefs.SetInt.
-                            int t = (int)lb.localUserScore.value;
-                            PlayerPrefs.SetInt("YourbestDistance", t);
+                            PlayerPrefs.SetInt("YourbestDistance", (int)lb.localUserScore.value);
                         }
                         else
                         {
